@@ -1,0 +1,6 @@
+public class SessionManager
+{
+    public static string gameOverReason;
+    public static bool isLevelFailed;
+    public static int noOfHeadshots;
+}

@@ -1,0 +1,4 @@
+// Stand-in for DOTween, the tween package: HeaderFooter only names its namespace.
+namespace DG.Tweening
+{
+}
