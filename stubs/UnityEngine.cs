@@ -487,8 +487,8 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        int mask;
-        public static implicit operator LayerMask(int mask) { return new LayerMask { mask = mask }; }
+        public int value;
+        public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
     }
 
     public sealed class HideInInspector : Attribute { }
