@@ -91,10 +91,13 @@ public class LevelTests : Scene
         Assert.False(burst.enemyCharAnim.isPlaying);
         Engine.Run(1);
         Assert.True(burst.enemyCharAnim.IsPlaying("ExitCar"));
-        Engine.Run(3.5f);
+        Engine.Run(3.3f);
+        Assert.True(burst.carDoorAnim.IsPlaying("CriminalCarDoorOpenAnim"));
+        Engine.Run(0.2f);
         Assert.True(burst.carDoorAnim.IsPlaying("CriminalCarDoorCloseAnim"));
+        Engine.Run(1.3f);
         Assert.Equal(EnemyAI.State.idle, driver.currentState);
-        Engine.Run(1.5f);
+        Engine.Run(0.2f);
         Assert.Equal(EnemyAI.State.run, driver.currentState);
         Assert.True(driver.animation_.IsPlaying("run"));
     }
