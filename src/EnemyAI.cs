@@ -97,7 +97,7 @@ public class EnemyAI : MonoBehaviour
 
     void Update()
     {
-        if (currentState == EnemyAI.State.fire && target)
+        if (currentState == State.fire && target)
         {
             transform.LookAt(target);
         }
@@ -246,7 +246,7 @@ public class EnemyAI : MonoBehaviour
         {
             // Instantiate a dead body and place it right where the enemy is.
             // Copy the position and rotation from the original to get the transform right.
-            dead = (Transform)Instantiate(deadReplacement, transform.position, transform.rotation);
+            dead = Instantiate(deadReplacement, transform.position, transform.rotation);
 
             // Copy the animated ragdoll's transforms to the clone
             CopyTransformsRecurse(transform, dead);
