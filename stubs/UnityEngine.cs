@@ -418,11 +418,11 @@ namespace UnityEngine
 
     public enum ForceMode { Force, Impulse }
 
-    // Unit mass; a plain force acts over one fixed step of 0.02 s.
+    // Unit mass; a plain force acts over one frame.
     public sealed class Rigidbody : Component
     {
         public Vector3 velocity;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity = velocity + (mode == ForceMode.Impulse ? force : force * 0.02f); }
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity = velocity + (mode == ForceMode.Impulse ? force : force * Engine.frame); }
     }
 
     public static class Physics

@@ -9,7 +9,7 @@ public class EnemyTests : Scene
     public void MoveStatesDriveTheSplineAndTheClips()
     {
         EnemyAI ai = Enemy("Walker", EnemyAI.State.idle, Path(new Vector3(0, 0, 10)));
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
         Assert.True(ai.animation_.IsPlaying("idle"));
 
         ai.ChangeState(EnemyAI.State.walk);
@@ -98,10 +98,10 @@ public class EnemyTests : Scene
         ai.explosionCheck = explosion;
         ai.direction = -1;
         ai.thurst = 100;
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         Shoot(ai, false, true, new Vector3(5, 2.5f, -10));
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         Assert.False(ai);
         Rigidbody hips = Object.FindObjectOfType<Rigidbody>();
@@ -132,7 +132,7 @@ public class EnemyTests : Scene
         ai.isOnVehicle = true;
         ai.vehicleAnimationModel = truck;
         ai.laserObject = new GameObject("Laser");
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         Shoot(ai, true, false);
 
@@ -156,7 +156,7 @@ public class EnemyTests : Scene
         LevelController level = Add<LevelController>("Level");
         level.hostage = hostage.transform;
         level.hostageVillan = villain.transform;
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         Shoot(killHostage ? hostage : villain, true, false);
         Engine.Run(1);
@@ -197,7 +197,7 @@ public class EnemyTests : Scene
         int calls = 0;
         EnemyManager.PhoneCall onCall = () => calls++;
         EnemyManager.OnPhoneCall += onCall;
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         events.PhoneCall();
         EnemyManager.OnPhoneCall -= onCall;
@@ -215,10 +215,10 @@ public class EnemyTests : Scene
         ai.target.position = new Vector3(10, 0, 0);
         ai.laserObject = Add<LaserScopeCSharp>("Laser").gameObject;
         ai.laserObject.SetActive(false);
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         ai.ChangeState(EnemyAI.State.fire);
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
         Assert.True(ai.animation_.IsPlaying("fire"));
         Assert.Equal(90, ai.transform.localEulerAngles.y, 3);
         ai.target.position = new Vector3(0, 0, -10);

@@ -51,7 +51,7 @@ public class LevelTests : Scene
         over.enemyAI = new[] { first, second };
         over.objToBeVisible = new GameObject("Hud");
         over.objToBeVisible.SetActive(false);
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         over.ResumeGame();
         Engine.Run(1);
@@ -114,7 +114,7 @@ public class LevelTests : Scene
         free.maxEnemies = 2;
         free.maxEscapeEnemies = 3;
         free.spawnTimeForNextEnemy = 1;
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
 
         free.GenerateEnemies();
         Engine.Run(0.5f);
@@ -196,7 +196,7 @@ public class LevelTests : Scene
         openDoors.openDoors = true;
         GameObject river = Add<DrownEffect>("River").gameObject;
         SessionManager.isLevelFailed = false;
-        Engine.Run(0.02f);
+        Engine.Run(Engine.frame);
         Assert.True(openDoors.door2.GetComponent<Animation>().isPlaying);
 
         void Enter(Collider other)
@@ -247,7 +247,7 @@ public class LevelTests : Scene
         Engine.Run(0.1f);
 
         Assert.Equal(3, wings.speed);
-        Assert.Equal(0.02 * (1 + 2 + 3 + 3 + 3), wings.transform.localEulerAngles.y, 4);
+        Assert.Equal(Engine.frame * (1 + 2 + 3 + 3 + 3), wings.transform.localEulerAngles.y, 4);
     }
 
     [Fact]
